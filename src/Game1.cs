@@ -228,6 +228,7 @@ namespace TorsaZa
                             Punteggio++;
 
                         }
+                        controllaBordiCadenti(banane[i]);
                         banane[i].centro.Y = banane[i].posizione.Y + banane[i].texture.Height / 2;
 
                     }
@@ -244,6 +245,7 @@ namespace TorsaZa
                             vite[k].vivo = false;
                             k -= 1;
                         }
+                        controllaBordiCadenti(peperoncini[i]);
                         peperoncini[i].centro.Y = peperoncini[i].posizione.Y + peperoncini[i].texture.Height / 2;
 
                     }
