@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using TorsaZa;
 using Xunit;
@@ -12,9 +13,10 @@ static class Gioco
 {
     static readonly FieldInfo tasti = typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static);
 
-    /// <summary>Starts a game; it is never disposed, since disposing one shuts MonoGame's sound down for the whole process.</summary>
+    /// <summary>Starts a game. Disposing one shuts MonoGame's sound down, so each new game starts it again.</summary>
     public static Game1 Nuovo()
     {
+        typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         var g = new Game1 { IsFixedTimeStep = false };
         g.Frame();
         return g;

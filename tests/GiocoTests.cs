@@ -10,7 +10,7 @@ public class GiocoTests
     [Fact]
     public void StartsOnTheStartScreenInA1440x900WindowAndEscapeQuits()
     {
-        var g = Gioco.Nuovo();
+        using var g = Gioco.Nuovo();
         Assert.Equal(1440, g.GraphicsDevice.PresentationParameters.BackBufferWidth);
         Assert.Equal(900, g.GraphicsDevice.PresentationParameters.BackBufferHeight);
         var menù = g.Get<Oggetto>("menù");
@@ -22,7 +22,7 @@ public class GiocoTests
     [Fact]
     public void EnterStartsPlayAndDrawsIt()
     {
-        var g = Gioco.Nuovo();
+        using var g = Gioco.Nuovo();
         g.Frame(Keys.Enter);
         Assert.False(g.Get<Oggetto>("menù").vivo);
         Assert.Equal(Scimmia, g.Pixel(780, 810));
@@ -34,7 +34,7 @@ public class GiocoTests
     [Fact]
     public void ArrowsMoveTheMonkeyTenPixelsAndStopAtTheMargins()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var scimmie = g.Get<Oggetto>("scimmie");
         g.Frame(Keys.Right);
         Assert.Equal(710, scimmie.posizione.X);
@@ -51,7 +51,7 @@ public class GiocoTests
     [Fact]
     public void ACaughtBananaScoresAndSleepsAtTheTop()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var banana = g.Get<Oggetto[]>("banane")[0];
         banana.vivo = true;
         banana.posizione = new Vector2(750, 800);
@@ -64,7 +64,7 @@ public class GiocoTests
     [Fact]
     public void EachCaughtChilliCostsTheRightmostLifeAndTheThirdLoses()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var peperoncino = g.Get<Oggetto[]>("peperoncini")[0];
         var vite = g.Get<Oggetto[]>("vite");
         for (int preso = 1; preso <= 3; preso++)
@@ -84,7 +84,7 @@ public class GiocoTests
     [Fact]
     public void BananasAndChilliesThatReachTheBottomSleepAtTheTop()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var banana = g.Get<Oggetto[]>("banane")[1];
         var peperoncino = g.Get<Oggetto[]>("peperoncini")[1];
         banana.vivo = peperoncino.vivo = true;
@@ -99,7 +99,7 @@ public class GiocoTests
     [Fact]
     public void PPausesTheFallEnterResumesAndEscapeQuits()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var menù = g.Get<Oggetto>("menù");
         var banana = g.Get<Oggetto[]>("banane")[2];
         banana.vivo = true;
@@ -120,7 +120,7 @@ public class GiocoTests
     [Fact]
     public void SPlaysTheSoundOnce()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         Assert.False(g.Get<bool>("suonoattivo"));
         g.Frame(Keys.S);
         Assert.True(g.Get<bool>("suonoattivo"));
@@ -129,7 +129,7 @@ public class GiocoTests
     [Fact]
     public void APointEachFrameThePlusKeyIsHeldAndAHundredWins()
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         g.Set("Punteggio", 98);
         g.Frame(Keys.OemPlus);
         Assert.False(g.Get<bool>("vinto"));
@@ -144,7 +144,7 @@ public class GiocoTests
     [InlineData("perso")]
     public void OnAnEndScreenEnterStartsANewGameAndEscapeQuits(string fine)
     {
-        var g = Gioco.InGioco();
+        using var g = Gioco.InGioco();
         var vite = g.Get<Oggetto[]>("vite");
         var banane = g.Get<Oggetto[]>("banane");
         var peperoncini = g.Get<Oggetto[]>("peperoncini");
@@ -179,7 +179,7 @@ public class GiocoTests
     [InlineData(750, 871, false)]
     public void ACatchNeeds135PixelsDepth20PixelInsetsAndNoLowerThan870(int x, int y, bool preso)
     {
-        var g = Gioco.Nuovo();
+        using var g = Gioco.Nuovo();
         var banana = new Oggetto { texture = g.Get<Oggetto[]>("banane")[0].texture, posizione = new Vector2(x, y) };
         Assert.Equal(preso, g.collisione(banana, g.Get<Oggetto>("scimmie")));
     }
