@@ -241,9 +241,13 @@ namespace TorsaZa
                             peperoncini[i].vivo = false;
                             peperoncini[i].posizione = new Vector2(random.Next(5, 1435 - peperoncini[i].texture.Width), 0);
                             // k is the index of the rightmost life icon still shown, so icons
-                            // disappear from right to left.
-                            vite[k].vivo = false;
-                            k -= 1;
+                            // disappear from right to left; it is -1 once none is left, and a
+                            // second chilli in the frame that takes the last life finds none.
+                            if (k >= 0)
+                            {
+                                vite[k].vivo = false;
+                                k -= 1;
+                            }
                         }
                         controllaBordiCadenti(peperoncini[i]);
                         peperoncini[i].centro.Y = peperoncini[i].posizione.Y + peperoncini[i].texture.Height / 2;

@@ -79,6 +79,20 @@ public class GiocoTests
         }
         Assert.True(g.Get<bool>("perso"));
         Assert.Equal(new Color(0xd0, 0x50, 0x50), g.Pixel(700, 450));
+
+        // With one life left, two chillies caught in the same frame lose the game too.
+        g.Set("perso", false);
+        g.Set("nvite", 1);
+        g.Set("k", 0);
+        vite[0].vivo = true;
+        foreach (var p in new[] { peperoncino, g.Get<Oggetto[]>("peperoncini")[1] })
+        {
+            p.vivo = true;
+            p.posizione = new Vector2(750, 800);
+        }
+        g.Frame();
+        Assert.True(g.Get<bool>("perso"));
+        Assert.False(vite[0].vivo);
     }
 
     [Fact]
