@@ -26,8 +26,8 @@ namespace TorsaZa
         Oggetto haiperso = new Oggetto();
         Oggetto haivinto = new Oggetto();
         Oggetto[] vite = new Oggetto[3];
-        KeyboardState tastiera1 = new KeyboardState();
-        KeyboardState tastiera2 = new KeyboardState();
+        KeyboardState tastiera = new KeyboardState();
+        KeyboardState tastieraprecedente = new KeyboardState();
         Random random = new Random();
         int k = 0;
         bool vinto = false;
@@ -175,11 +175,11 @@ namespace TorsaZa
         }
         protected override void Update(GameTime gameTime)
         {
-            tastiera1 = Keyboard.GetState();
+            tastiera = Keyboard.GetState();
 
             // Comparing with the previous frame's keys fires P and Enter once per press rather
             // than on every frame the key is held.
-            if (tastiera1.IsKeyDown(Keys.P) && tastiera2.IsKeyUp(Keys.P))
+            if (tastiera.IsKeyDown(Keys.P) && tastieraprecedente.IsKeyUp(Keys.P))
             {
                 menù.texture = Content.Load<Texture2D>("pausa");
                 // The pause image is drawn at the origin, while the start image sits at x -130.
@@ -188,11 +188,11 @@ namespace TorsaZa
 
             }
 
-            if (tastiera1.IsKeyDown(Keys.Enter) && tastiera2.IsKeyUp(Keys.Enter)) menù.vivo = false;
+            if (tastiera.IsKeyDown(Keys.Enter) && tastieraprecedente.IsKeyUp(Keys.Enter)) menù.vivo = false;
             // While the start or pause screen is up, only Escape is read, so play is frozen.
             if (menù.vivo == true)
             {
-                if (tastiera1.IsKeyDown(Keys.Escape) && tastiera2.IsKeyUp(Keys.Escape)) this.Exit();
+                if (tastiera.IsKeyDown(Keys.Escape) && tastieraprecedente.IsKeyUp(Keys.Escape)) this.Exit();
             }
             else if (!perso && !vinto)
             {
@@ -260,17 +260,17 @@ namespace TorsaZa
                 }
                 // Each key step is 10 pixels and is allowed only while the monkey is within the
                 // 5-pixel margins.
-                if (tastiera1.IsKeyDown(Keys.Right) && scimmie.posizione.X + scimmie.texture.Width <= 1435) scimmie.posizione.X += scimmie.velocità;
-                if (tastiera1.IsKeyDown(Keys.Left) && scimmie.posizione.X >= 5) scimmie.posizione.X -= scimmie.velocità;
+                if (tastiera.IsKeyDown(Keys.Right) && scimmie.posizione.X + scimmie.texture.Width <= 1435) scimmie.posizione.X += scimmie.velocità;
+                if (tastiera.IsKeyDown(Keys.Left) && scimmie.posizione.X >= 5) scimmie.posizione.X -= scimmie.velocità;
                 scimmie.centro.X = scimmie.posizione.X + scimmie.texture.Width / 2;
                 // Once perso is set, the play branch above stops running and Draw shows the lose
                 // screen.
                 if (nvite <= 0) perso = true; ;
-                tastiera2 = tastiera1;
+                tastieraprecedente = tastiera;
             }
 
-            if (vinto && tastiera1.IsKeyDown(Keys.Escape)) this.Exit();
-            if (vinto && tastiera1.IsKeyDown(Keys.Enter))
+            if (vinto && tastiera.IsKeyDown(Keys.Escape)) this.Exit();
+            if (vinto && tastiera.IsKeyDown(Keys.Enter))
             {
                 scimmie.posizione = new Vector2(700, 900 - scimmie.texture.Height);
                 scimmie.vivo = true;
@@ -294,8 +294,8 @@ namespace TorsaZa
 
             }
 
-            if (perso && tastiera1.IsKeyDown(Keys.Escape)) this.Exit();
-            if (perso && tastiera1.IsKeyDown(Keys.Enter))
+            if (perso && tastiera.IsKeyDown(Keys.Escape)) this.Exit();
+            if (perso && tastiera.IsKeyDown(Keys.Enter))
             {
                 scimmie.posizione = new Vector2(700, 900 - scimmie.texture.Height);
                 scimmie.vivo = true;
@@ -317,7 +317,7 @@ namespace TorsaZa
                 Punteggio = 0;
             }
             // Holding the plus key adds one point every frame.
-            if (tastiera1.IsKeyDown(Keys.OemPlus)) Punteggio += 1;
+            if (tastiera.IsKeyDown(Keys.OemPlus)) Punteggio += 1;
             // This is checked every frame, so the plus key can also reach 100 and win.
             if (Punteggio >= 100) vinto = true;
             base.Update(gameTime);
