@@ -29,7 +29,7 @@ namespace TorsaZa
         KeyboardState tastiera = new KeyboardState();
         KeyboardState tastieraprecedente = new KeyboardState();
         Random random = new Random();
-        int k = 0;
+        int ultimavita = 0;
         bool vinto = false;
         bool perso = false;
         int nvite = 3;
@@ -113,8 +113,8 @@ namespace TorsaZa
             menù.texture = Content.Load<Texture2D>("Schermatainiziale");
             menù.vivo = true;
             menù.posizione = new Vector2(-130, 0);
-            // k starts at 2, the last of the three life icons.
-            k = 2;
+            // ultimavita starts at 2, the last of the three life icons.
+            ultimavita = 2;
 
             haiperso.texture = Content.Load<Texture2D>("perso");
             haiperso.posizione = new Vector2(0, 0);
@@ -242,13 +242,13 @@ namespace TorsaZa
                             nvite -= 1;
                             peperoncini[i].vivo = false;
                             peperoncini[i].posizione = new Vector2(random.Next(5, 1435 - peperoncini[i].texture.Width), 0);
-                            // k is the index of the rightmost life icon still shown, so icons
-                            // disappear from right to left; it is -1 once none is left, and a
-                            // second chilli in the frame that takes the last life finds none.
-                            if (k >= 0)
+                            // ultimavita is the index of the rightmost life icon still shown, so
+                            // icons disappear from right to left; it is -1 once none is left, and
+                            // a second chilli in the frame that takes the last life finds none.
+                            if (ultimavita >= 0)
                             {
-                                vite[k].vivo = false;
-                                k -= 1;
+                                vite[ultimavita].vivo = false;
+                                ultimavita -= 1;
                             }
                         }
                         controllaBordiCadenti(peperoncini[i]);
@@ -288,7 +288,7 @@ namespace TorsaZa
                 nvite = 3;
                 menù.vivo = false;
                 vinto = false;
-                k = 2;
+                ultimavita = 2;
                 Punteggio = 0;
 
 
@@ -313,7 +313,7 @@ namespace TorsaZa
                 nvite = 3;
                 menù.vivo = false;
                 perso = false;
-                k = 2;
+                ultimavita = 2;
                 Punteggio = 0;
             }
             // Holding the plus key adds one point every frame.

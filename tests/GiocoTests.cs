@@ -83,7 +83,7 @@ public class GiocoTests
         // With one life left, two chillies caught in the same frame lose the game too.
         g.Set("perso", false);
         g.Set("nvite", 1);
-        g.Set("k", 0);
+        g.Set("ultimavita", 0);
         vite[0].vivo = true;
         foreach (var p in new[] { peperoncino, g.Get<Oggetto[]>("peperoncini")[1] })
         {
@@ -165,7 +165,7 @@ public class GiocoTests
         g.Set(fine, true);
         g.Set("Punteggio", 42);
         g.Set("nvite", 1);
-        g.Set("k", 0);
+        g.Set("ultimavita", 0);
         vite[1].vivo = vite[2].vivo = false;
         g.Get<Oggetto>("scimmie").posizione.X = 100;
         banane[4].vivo = peperoncini[7].vivo = true;
@@ -173,7 +173,7 @@ public class GiocoTests
         Assert.False(g.Get<bool>(fine));
         Assert.Equal(0, g.Get<int>("Punteggio"));
         Assert.Equal(3, g.Get<int>("nvite"));
-        Assert.Equal(2, g.Get<int>("k"));
+        Assert.Equal(2, g.Get<int>("ultimavita"));
         Assert.All(vite, v => Assert.True(v.vivo));
         Assert.Equal(700, g.Get<Oggetto>("scimmie").posizione.X);
         Assert.All(banane, b => Assert.False(b.vivo));
