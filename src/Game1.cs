@@ -166,12 +166,10 @@ namespace TorsaZa
 
         public bool collisione(Oggetto punto, Oggetto omino)
         {
-            bool z = false;
             // A hit needs the item's bottom at least 135 pixels into the monkey sprite, its full
             // width inside the monkey inset 20 pixels per side, and its top no lower than 870.
-            if (!(punto.posizione.Y + punto.texture.Height < omino.posizione.Y + 135 || punto.posizione.X < omino.posizione.X + 20 ||
-            punto.posizione.X + punto.texture.Width > omino.posizione.X + omino.texture.Width - 20 || punto.posizione.Y > 870)) z = true;
-            return z;
+            return !(punto.posizione.Y + punto.texture.Height < omino.posizione.Y + 135 || punto.posizione.X < omino.posizione.X + 20 ||
+            punto.posizione.X + punto.texture.Width > omino.posizione.X + omino.texture.Width - 20 || punto.posizione.Y > 870);
         }
         protected override void Update(GameTime gameTime)
         {
@@ -265,7 +263,7 @@ namespace TorsaZa
                 scimmie.centro.X = scimmie.posizione.X + scimmie.texture.Width / 2;
                 // Once perso is set, the play branch above stops running and Draw shows the lose
                 // screen.
-                if (nvite <= 0) perso = true; ;
+                if (nvite <= 0) perso = true;
                 tastieraprecedente = tastiera;
             }
 
