@@ -196,12 +196,12 @@ namespace TorsaZa
             {
                 // suonoattivo stops the effect from restarting on every frame that S is held;
                 // releasing S clears it for the next press.
-                if (Keyboard.GetState().IsKeyDown(Keys.S) && suonoattivo == false)
+                if (tastiera.IsKeyDown(Keys.S) && suonoattivo == false)
                 {
                     suono.Play();
                     suonoattivo = true;
                 }
-                else if (Keyboard.GetState().IsKeyUp(Keys.S)) suonoattivo = false;
+                else if (tastiera.IsKeyUp(Keys.S)) suonoattivo = false;
                 for (int i = 0; i < 160; i++)
                 {
                     // Each sleeping banana slot wakes with chance 0.0002 per frame. Over 160 slots
